@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Xml;
+
+namespace Ixmerix.SEO.FormViewUpdate
+{
+    public class AnalyseUpdates
+    {
+        /// <summary>
+        /// 获取可以更新的数据
+        /// </summary>
+        public List<UpdateItemManage> GetUpdateItem(string clientVersion, string serverVersion)
+        {
+            List<UpdateItemManage> lst = new List<UpdateItemManage>();
+            XmlDocument xmlDoc1 = new XmlDocument();
+            xmlDoc1.LoadXml(clientVersion);
+            XmlDocument xmlDoc2 = new XmlDocument();
+            xmlDoc2.LoadXml(serverVersion);
+
+            XmlElement rootserver = xmlDoc2.DocumentElement;
+            XmlElement rootclient = xmlDoc1.DocumentElement;
+
+            if (rootserver.Attributes["value"].Value.Equals(rootclient.Attributes["value"].Value))
+            {
+                return lst;
+            }
+
+            XmlNodeList cNodeListServer = rootserver.ChildNodes;
+            XmlNodeList cNodeListClient = rootclient.ChildNodes;
+            bool isnewitem = true;
+
+            foreach (XmlNode childNode in cNodeListServer)
+            {
+                string serverversion = ((XmlElement)childNode).FirstChild.Attributes["value"].Value;
+                string serverassemblyname = ((XmlElement)childNode).Attributes["value"].Value;
+
+                UpdateItemManage ui = new UpdateItemManage();
+                ui.isNewAdd = isnewitem;
+                ui.dataname = serverassemblyname;
+                ui.version = serverversion;
+                ui.downloadurl = ((XmlElement)childNode).ChildNodes[1].Attributes["value"].Value;
+                ui.filesize = ((XmlElement)childNode).ChildNodes[2].Attributes["value"].Value;
+                ui.updatetimes = ((XmlElement)childNode).ChildNodes[3].Attributes["value"].Value;
+
+                if (GetChildNodesItem(cNodeListClient, serverversion, serverassemblyname, ref isnewitem) || isnewitem)
+                {
+                    lst.Add(ui);
+                }
+            }
+
+            return lst;
+        }
+
+        private bool GetChildNodesItem(XmlNodeList cNodeList, string sversionId, string sassemblyName, ref bool ck)
+        {
+            ck = true;
+            foreach (XmlNode childNode in cNodeList)
+            {
+                if (!((XmlElement)childNode).Attributes["value"].Value.Equals(sassemblyName))
+                    continue;
+                ck = false;
+                if(((XmlElement)childNode).FirstChild.Attributes["value"].Value.Equals(sversionId))
+                {
+                    return false;
+                }
+                else
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// 更新客户端程序版本管理文件
+        /// </summary>
+        public void UpdateVersionController()
+        {
+            string strXML = VersionContent.serverVersionXml;
+            System.IO.StreamWriter msw = new System.IO.StreamWriter(System.Windows.Forms.Application.StartupPath + "\\VersionController.xml", false, Encoding.UTF8);
+            msw.Write(strXML);
+            msw.Close();
+
+        }
+    }
+}
