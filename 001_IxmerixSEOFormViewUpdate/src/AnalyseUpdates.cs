@@ -36,14 +36,15 @@ namespace Ixmerix.SEO.FormViewUpdate
                 string serverassemblyname = ((XmlElement)childNode).Attributes["value"].Value;
 
                 UpdateItemManage ui = new UpdateItemManage();
-                ui.isNewAdd = isnewitem;
                 ui.dataname = serverassemblyname;
                 ui.version = serverversion;
                 ui.downloadurl = ((XmlElement)childNode).ChildNodes[1].Attributes["value"].Value;
                 ui.filesize = ((XmlElement)childNode).ChildNodes[2].Attributes["value"].Value;
                 ui.updatetimes = ((XmlElement)childNode).ChildNodes[3].Attributes["value"].Value;
 
-                if (GetChildNodesItem(cNodeListClient, serverversion, serverassemblyname, ref isnewitem) || isnewitem)
+                bool isupdated = GetChildNodesItem(cNodeListClient, serverversion, serverassemblyname, ref isnewitem);
+                ui.isNewAdd = isnewitem;
+                if (isupdated || isnewitem)
                 {
                     lst.Add(ui);
                 }
