@@ -1,10 +1,12 @@
 using System;
+using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.CSharp;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -45,9 +47,27 @@ namespace Tests
                 + "\" /><filesize value=\"" + (f.Length > 2 ? f[2] : "1") + "\" /><updatetime value=\"2026-12-01\" /></file>")) + "</VersionController>";
         }
 
+        /// <summary>Builds a program that writes an empty file at the path that the C# expression gives.</summary>
+        public static string Tool(string markerExpression)
+        {
+            string path = Path.Combine(Folder, Guid.NewGuid().ToString("N") + ".exe");
+            new CSharpCodeProvider().CompileAssemblyFromSource(new CompilerParameters { GenerateExecutable = true, OutputAssembly = path },
+                "class Tool { static void Main() { System.IO.File.WriteAllText(" + markerExpression + ", \"\"); } }");
+            return path;
+        }
+
+        /// <summary>Waits, 50 ms a time, for a file that another process writes.</summary>
+        public static bool Exists(string path, int waits = 100)
+        {
+            for (int i = 0; i < waits && !File.Exists(path); i++)
+            {
+                Thread.Sleep(50);
+            }
+            return File.Exists(path);
+        }
+
         public static void Click(Form form, string button)
         {
-            form.Show();
             ((Button)form.Controls.Find(button, true)[0]).PerformClick();
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -36,12 +37,28 @@ namespace Tests
             var form = new DownLoadUpdate(new AnalyseUpdates().GetUpdateItem(Service.List("1"), VersionContent.serverVersionXml));
             Assert.Equal("共检查到1个更新。", Service.Text(form, "lbProgressMessages"));
 
+            form.Show();
             Service.Click(form, "btnUpdate");
 
             Assert.Equal("已完成更新。", Service.Text(form, "lbProgressMessages"));
             Assert.Equal("help", File.ReadAllText(Path.Combine(Application.StartupPath, "new.txt")));
             Assert.Equal(VersionContent.serverVersionXml, File.ReadAllText(Path.Combine(Application.StartupPath, "VersionController.xml")));
             form.Dispose();
+        }
+
+        [Fact]
+        public void CancelStartsThePlatformFromTheProgramFolder()
+        {
+            string marker = Path.Combine(Application.StartupPath, "started");
+            File.Delete(marker);
+            File.Copy(Service.Tool("System.AppDomain.CurrentDomain.BaseDirectory + \"started\""), Path.Combine(Application.StartupPath, "SEOPlatform.exe"), true);
+            var form = new DownLoadUpdate(new List<UpdateItemManage>());
+            form.Show();
+
+            Service.Click(form, "btnCancelUpdate");
+
+            Assert.True(Service.Exists(marker));
+            Assert.True(form.IsDisposed);
         }
 
         [Fact]
@@ -52,6 +69,7 @@ namespace Tests
             VersionContent.serverVersionXml = Service.List("2", "missing.txt:1");
             var form = new DownLoadUpdate(new AnalyseUpdates().GetUpdateItem(Service.List("1"), VersionContent.serverVersionXml));
 
+            form.Show();
             Service.Click(form, "btnUpdate");
 
             Assert.Equal("更新失败。", Service.Text(form, "lbProgressMessages"));

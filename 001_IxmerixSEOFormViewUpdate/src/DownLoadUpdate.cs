@@ -212,7 +212,7 @@ namespace Ixmerix.SEO.FormViewUpdate
 
             if (!isprocessopened)
             {
-                System.Diagnostics.Process.Start(Application.StartupPath + "\\SEOPlatform.exe");
+                System.Diagnostics.Process.Start(Path.Combine(Application.StartupPath, "SEOPlatform.exe"));
             }
         }
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
 using DevComponents.DotNetBar;
+using SEO = Ixmerix.SEO;
 namespace SEOPlatform
 {
     /// <summary>
@@ -26,7 +27,7 @@ namespace SEOPlatform
 
 
 
-        SEOPlatform.SEOServices.ServicesSEO s = new SEOPlatform.SEOServices.ServicesSEO();
+        Ixmerix.SEO.FormViewUpdate.SEOServices.ServicesSEO s = new Ixmerix.SEO.FormViewUpdate.SEOServices.ServicesSEO();
 
 
         /// <summary>
@@ -80,6 +81,7 @@ namespace SEOPlatform
                     //本地版本
                     StreamReader sr = new StreamReader(localPathName);
                     string localVerstr = sr.ReadToEnd();
+                    sr.Close();
                     // An empty local version file also skips the online check.
                     if (localVerstr != "")
                     {
@@ -146,7 +148,7 @@ namespace SEOPlatform
         /// </summary>
         /// <param name="processName"></param>
         /// <param name="processNameAndPath"></param>
-        private void StartProcess(string processName,string processNameAndPath)
+        internal static void StartProcess(string processName,string processNameAndPath)
         {
             //是否已经启动它
             bool flag = false;
