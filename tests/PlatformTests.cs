@@ -9,8 +9,19 @@ using Xunit;
 
 namespace Tests
 {
-    public class PlatformTests
+    public class PlatformTests : IDisposable
     {
+        /// <summary>The test's tool, whose folder in the program folder goes when the test ends.</summary>
+        string toolName;
+
+        public void Dispose()
+        {
+            if (toolName != null)
+            {
+                Directory.Delete(Path.Combine(Application.StartupPath, toolName), true);
+            }
+        }
+
         /// <summary>Builds the tool of that name: it marks, in its folder, that it was started.</summary>
         static string Tool(string name)
         {
@@ -18,9 +29,9 @@ namespace Tests
         }
 
         /// <summary>Installs a tool of its own name in the program folder: its version file (none for null) and, if asked, the tool.</summary>
-        static string Install(string version, bool tool = true)
+        string Install(string version, bool tool = true)
         {
-            string name = "tool" + Guid.NewGuid().ToString("N");
+            string name = toolName = "tool" + Guid.NewGuid().ToString("N");
             Directory.CreateDirectory(Path.Combine(Application.StartupPath, name));
             if (version != null)
             {
