@@ -47,6 +47,8 @@ namespace Tests
             Assert.Equal("<r><a id=\"7\" k=\"v\"><b>text</b><c k=\"1\" k2=\"2\" /><d k=\"1\" k2=\"2\" k3=\"3\" k4=\"4\" /></a></r>", Xml(path));
             Assert.Equal("8", XmlHelper.Insert(path, ".", "f", "k", "1", "k2", "2", "k3", "3", "k4", "4", "k5", "5", "k6", "6", "k7", "7"));
             Assert.Equal("<f id=\"8\" k=\"1\" k2=\"2\" k3=\"3\" k4=\"4\" k5=\"5\" k6=\"6\" k7=\"7\" />", XElement.Load(path).Element("f").ToString());
+            Assert.Equal("9", XmlHelper.Insert(path, ".", "g", "", "text", "k2", "2", "k3", "3", "k4", "4", "k5", "5", "k6", "6", "k7", "7"));
+            Assert.Equal("<g id=\"9\" k2=\"2\" k3=\"3\" k4=\"4\" k5=\"5\" k6=\"6\" k7=\"7\">text</g>", XElement.Load(path).Element("g").ToString());
             Assert.Equal("", XmlHelper.Insert(Write("<r><a /></r>"), ".", "f", "k", "1", "k2", "2", "k3", "3", "k4", "4", "k5", "5", "k6", "6", "k7", "7"));
         }
 

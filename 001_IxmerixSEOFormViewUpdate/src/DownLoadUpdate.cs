@@ -66,7 +66,7 @@ namespace Ixmerix.SEO.FormViewUpdate
                     int pbcount = int.Parse(updi.filesize) / 1024;
                     progressBarX1.Maximum = pbcount;
 
-                    string targetFile = GetUpdateFilePath(Application.StartupPath, updi.dataname);
+                    string targetFile = GetUpdateFilePath(Application.StartupPath + "\\updates", updi.dataname);
                     File.Delete(targetFile);
                     FileStream fs = new FileStream(targetFile, FileMode.OpenOrCreate, FileAccess.Write);
                     do
@@ -82,6 +82,7 @@ namespace Ixmerix.SEO.FormViewUpdate
                     } while (readerInt > 0);
 
                     fs.Close();
+                    st.Close();
                     allCount++;
                 }
 
@@ -90,7 +91,7 @@ namespace Ixmerix.SEO.FormViewUpdate
                 string[] fileNames = Directory.GetFileSystemEntries(Application.StartupPath + "\\updates");
                 foreach (string fl in fileNames)
                 {
-                    int len = fl.LastIndexOf("\\");
+                    int len = fl.LastIndexOf(Path.DirectorySeparatorChar);
                     string flshortname = fl.Substring(len);
                     string NewFile = Application.StartupPath + flshortname;
                     File.Delete(NewFile);
@@ -100,7 +101,7 @@ namespace Ixmerix.SEO.FormViewUpdate
                 bool isCheckOk = true;
                 foreach (string fl in fileNames)
                 {
-                    int len = fl.LastIndexOf("\\");
+                    int len = fl.LastIndexOf(Path.DirectorySeparatorChar);
                     string flshortname = fl.Substring(len);
                     string NewFile = Application.StartupPath + flshortname;
                     if (!File.Exists(NewFile))
@@ -122,8 +123,6 @@ namespace Ixmerix.SEO.FormViewUpdate
                 }
                 else
                 {
-                    aup.UpdateVersionController();
-
                     lbProgressMessages.Text = "更新失败，请手工执行更新操作，详见帮助。";
                 }
                 #endregion

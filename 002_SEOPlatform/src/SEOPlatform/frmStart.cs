@@ -135,7 +135,8 @@ namespace SEOPlatform
                 //程序运行出错关闭加载程序
                 this.Close();
                 // Any exception, such as from the request or from Process.Start, ends here: the
-                // splash closes and the message goes only to debug output.
+                // splash closes and the user is told why the program did not start.
+                MessageBox.Show("“" + _softChineseName + "”启动失败：" + e.Message);
                 Debug.WriteLine(e.Message);
             }
         }

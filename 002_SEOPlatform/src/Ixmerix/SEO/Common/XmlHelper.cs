@@ -189,9 +189,9 @@ namespace Ixmerix.SEO.Common
                         id = Convert.ToString(Convert.ToUInt32(nd.Attributes["id"].InnerText) + 1);
                     }
                     XmlElement objSubEle = objXmlDoc.CreateElement(element);
+                    objSubEle.SetAttribute("id", id);
                     if (attribute.Equals("")) objSubEle.InnerText = value;
-                    else objSubEle.SetAttribute("id", id);
-                    objSubEle.SetAttribute(attribute, value);
+                    else objSubEle.SetAttribute(attribute, value);
                     objSubEle.SetAttribute(att2, val2);
                     objSubEle.SetAttribute(att3, val3);
                     objSubEle.SetAttribute(att4, val4);
