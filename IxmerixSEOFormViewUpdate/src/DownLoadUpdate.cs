@@ -13,7 +13,7 @@ namespace Ixmerix.SEO.FormViewUpdate
     {
         private System.ComponentModel.IContainer components = null;
 
-        List<UpdateItemManage> k = null;
+        List<UpdateItemManage> updateList = null;
         public DownLoadUpdate(List<UpdateItemManage> lst)
         {
             InitializeComponent();
@@ -36,13 +36,13 @@ namespace Ixmerix.SEO.FormViewUpdate
         /// </summary>
         public List<UpdateItemManage> GetUpdateList
         {
-            get { return k; }
-            private set { k = value; }
+            get { return updateList; }
+            private set { updateList = value; }
         }
 
         private int closeIntCount = 5;
 
-        private void buttonX1_Click(object sender, EventArgs e)
+        private void btnUpdate_Click(object sender, EventArgs e)
         {
             btnUpdate.Enabled = false;
             btnCancelUpdate.Enabled = false;
@@ -157,11 +157,11 @@ namespace Ixmerix.SEO.FormViewUpdate
             DialogStatus();
         }
 
-        private void buttonX2_Click(object sender, EventArgs e)
+        private void btnCancelUpdate_Click(object sender, EventArgs e)
         {
             this.Hide();
 
-            StartPlatfrm();
+            StartPlatform();
 
             this.Close();
         }
@@ -185,7 +185,7 @@ namespace Ixmerix.SEO.FormViewUpdate
             if (closeIntCount == 0)
             {
                 this.Hide();
-                StartPlatfrm();
+                StartPlatform();
                 this.Close();
             }
             closeIntCount--;
@@ -195,7 +195,7 @@ namespace Ixmerix.SEO.FormViewUpdate
         /// <summary>
         /// 启动客户端程序
         /// </summary>
-        private void StartPlatfrm()
+        private void StartPlatform()
         {
             bool isprocessopened = false;
 
@@ -263,7 +263,7 @@ namespace Ixmerix.SEO.FormViewUpdate
             this.btnUpdate.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2007;
             this.btnUpdate.TabIndex = 3;
             this.btnUpdate.Text = "立即更新";
-            this.btnUpdate.Click += new System.EventHandler(this.buttonX1_Click);
+            this.btnUpdate.Click += new System.EventHandler(this.btnUpdate_Click);
             // btnCancelUpdate
             this.btnCancelUpdate.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.btnCancelUpdate.ColorTable = DevComponents.DotNetBar.eButtonColor.MagentaWithBackground;
@@ -273,7 +273,7 @@ namespace Ixmerix.SEO.FormViewUpdate
             this.btnCancelUpdate.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2007;
             this.btnCancelUpdate.TabIndex = 4;
             this.btnCancelUpdate.Text = "取消更新";
-            this.btnCancelUpdate.Click += new System.EventHandler(this.buttonX2_Click);
+            this.btnCancelUpdate.Click += new System.EventHandler(this.btnCancelUpdate_Click);
             // timer1
             this.timer1.Interval = 1000;
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
