@@ -27,7 +27,7 @@ namespace SEOPlatform
 
 
 
-        Ixmerix.SEO.FormViewUpdate.SEOServices.ServicesSEO s = new Ixmerix.SEO.FormViewUpdate.SEOServices.ServicesSEO();
+        Ixmerix.SEO.FormViewUpdate.SEOServices.ServicesSEO servicesSEO = new Ixmerix.SEO.FormViewUpdate.SEOServices.ServicesSEO();
 
 
         /// <summary>
@@ -152,26 +152,26 @@ namespace SEOPlatform
         internal static void StartProcess(string processName,string processNameAndPath)
         {
             //是否已经启动它
-            bool flag = false;
+            bool isprocessopened = false;
 
             #region  检查当前进程是否是后台已经执行的进程
-            Process[] Pr = Process.GetProcesses();
-            for (int i = 0; i < Pr.Length; i++)
+            Process[] plist = Process.GetProcesses();
+            for (int i = 0; i < plist.Length; i++)
             {
-                Process process = Pr[i];
+                Process process = plist[i];
                 // This is a substring test on the lower-cased name, so processName must be given
                 // in lower case. Any running process whose name contains it counts as already
                 // started.
                 if (process.ProcessName.ToString().ToLower().IndexOf(processName) >= 0)
                 {
-                    flag = true;
+                    isprocessopened = true;
                 }
             }
             #endregion
 
             #region 检查完毕开启新进程
             // The path is relative to the launcher's own folder.
-            if (!flag)
+            if (!isprocessopened)
             {
                 //启动程序
                 Process.Start(Application.StartupPath + "\\" + processNameAndPath);
