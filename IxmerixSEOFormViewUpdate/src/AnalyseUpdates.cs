@@ -13,13 +13,13 @@ namespace Ixmerix.SEO.FormViewUpdate
         public List<UpdateItemManage> GetUpdateItem(string clientVersion, string serverVersion)
         {
             List<UpdateItemManage> lst = new List<UpdateItemManage>();
-            XmlDocument xmlDoc1 = new XmlDocument();
-            xmlDoc1.LoadXml(clientVersion);
-            XmlDocument xmlDoc2 = new XmlDocument();
-            xmlDoc2.LoadXml(serverVersion);
+            XmlDocument xmlDocClient = new XmlDocument();
+            xmlDocClient.LoadXml(clientVersion);
+            XmlDocument xmlDocServer = new XmlDocument();
+            xmlDocServer.LoadXml(serverVersion);
 
-            XmlElement rootserver = xmlDoc2.DocumentElement;
-            XmlElement rootclient = xmlDoc1.DocumentElement;
+            XmlElement rootserver = xmlDocServer.DocumentElement;
+            XmlElement rootclient = xmlDocClient.DocumentElement;
 
             if (rootserver.Attributes["value"].Value.Equals(rootclient.Attributes["value"].Value))
             {
@@ -32,15 +32,15 @@ namespace Ixmerix.SEO.FormViewUpdate
 
             foreach (XmlNode childNode in cNodeListServer)
             {
-                string serverversion = ((XmlElement)childNode).FirstChild.Attributes["value"].Value;
-                string serverassemblyname = ((XmlElement)childNode).Attributes["value"].Value;
+                string serverversion = childNode.FirstChild.Attributes["value"].Value;
+                string serverassemblyname = childNode.Attributes["value"].Value;
 
                 UpdateItemManage ui = new UpdateItemManage();
                 ui.dataname = serverassemblyname;
                 ui.version = serverversion;
-                ui.downloadurl = ((XmlElement)childNode).ChildNodes[1].Attributes["value"].Value;
-                ui.filesize = ((XmlElement)childNode).ChildNodes[2].Attributes["value"].Value;
-                ui.updatetimes = ((XmlElement)childNode).ChildNodes[3].Attributes["value"].Value;
+                ui.downloadurl = childNode.ChildNodes[1].Attributes["value"].Value;
+                ui.filesize = childNode.ChildNodes[2].Attributes["value"].Value;
+                ui.updatetimes = childNode.ChildNodes[3].Attributes["value"].Value;
 
                 bool isupdated = GetChildNodesItem(cNodeListClient, serverversion, serverassemblyname, ref isnewitem);
                 ui.isNewAdd = isnewitem;
@@ -53,15 +53,15 @@ namespace Ixmerix.SEO.FormViewUpdate
             return lst;
         }
 
-        private bool GetChildNodesItem(XmlNodeList cNodeList, string sversionId, string sassemblyName, ref bool ck)
+        private bool GetChildNodesItem(XmlNodeList cNodeList, string sversionId, string sassemblyName, ref bool isnewitem)
         {
-            ck = true;
+            isnewitem = true;
             foreach (XmlNode childNode in cNodeList)
             {
-                if (!((XmlElement)childNode).Attributes["value"].Value.Equals(sassemblyName))
+                if (!childNode.Attributes["value"].Value.Equals(sassemblyName))
                     continue;
-                ck = false;
-                if(((XmlElement)childNode).FirstChild.Attributes["value"].Value.Equals(sversionId))
+                isnewitem = false;
+                if(childNode.FirstChild.Attributes["value"].Value.Equals(sversionId))
                 {
                     return false;
                 }
@@ -79,9 +79,8 @@ namespace Ixmerix.SEO.FormViewUpdate
         /// </summary>
         public void UpdateVersionController()
         {
-            string strXML = VersionContent.serverVersionXml;
             System.IO.StreamWriter msw = new System.IO.StreamWriter(System.Windows.Forms.Application.StartupPath + "\\VersionController.xml", false, Encoding.UTF8);
-            msw.Write(strXML);
+            msw.Write(VersionContent.serverVersionXml);
             msw.Close();
 
         }
