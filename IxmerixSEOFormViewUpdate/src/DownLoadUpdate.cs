@@ -203,7 +203,7 @@ namespace Ixmerix.SEO.FormViewUpdate
             for (int i = 0; i < plist.Length; i++)
             {
                 Process localproc = plist[i];
-                if (localproc.ProcessName.ToString().ToLower().IndexOf("SEOPlatform".ToLower()) >= 0)
+                if (localproc.ProcessName.ToLower().IndexOf("SEOPlatform".ToLower()) >= 0)
                 {
                     isprocessopened = true;
                 }

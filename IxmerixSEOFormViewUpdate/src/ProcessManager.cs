@@ -21,10 +21,10 @@ namespace Ixmerix.SEO.FormViewUpdate
             for (int i = 0; i < plist.Length; i++)
             {
                 Process localproc = plist[i];
-                if (localproc.ProcessName.ToString().ToLower().IndexOf("SEOPlatform".ToLower()) >= 0)
+                if (localproc.ProcessName.ToLower().IndexOf("SEOPlatform".ToLower()) >= 0)
                 {
                     localproc.Kill();
-                    ProcessList.Add(localproc.ProcessName.ToString());
+                    ProcessList.Add(localproc.ProcessName);
                 }
             }
 

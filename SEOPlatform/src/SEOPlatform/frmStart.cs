@@ -162,7 +162,7 @@ namespace SEOPlatform
                 // This is a substring test on the lower-cased name, so processName must be given
                 // in lower case. Any running process whose name contains it counts as already
                 // started.
-                if (process.ProcessName.ToString().ToLower().IndexOf(processName) >= 0)
+                if (process.ProcessName.ToLower().IndexOf(processName) >= 0)
                 {
                     isprocessopened = true;
                 }
